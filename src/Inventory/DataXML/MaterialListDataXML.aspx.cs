@@ -462,9 +462,9 @@ public partial class Inventory_DataXML_MaterialListDataXML : System.Web.UI.Page
         ColModelBuilder.Append("],");
 
         //'* Data Binding TO Row
+        materialListBuilder.Append("\"materialList\":{\"dataset\":[");
         if (materialList.Count > 0)
         {
-            materialListBuilder.Append("\"materialList\":{\"dataset\":[");
             for (int j = 0; j <= materialList.Count - 1; j++)
             {
                 materialListBuilder.Append("{\"id\": \"" + (j + 1) + "\", \"materialcode\": \"" + HttpUtility.JavaScriptStringEncode("<a href='javascript:void(0);'  onclick='setMaterialToTextBox(" + (j + 1) + ");'> " + HttpUtility.HtmlEncode(materialList[j].MaterialCode) + "</a>") + "\", \"materialname\": \"" + HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(materialList[j].MaterialName)) + "\", \"materialid\":\"" + materialList[j].MaterialID + "\", \"materialCode\": \"" + HttpUtility.JavaScriptStringEncode(materialList[j].MaterialCode) + "\"}");
@@ -473,8 +473,8 @@ public partial class Inventory_DataXML_MaterialListDataXML : System.Web.UI.Page
                     materialListBuilder.Append(",");
                 }
             }
-            materialListBuilder.Append("],");
         }
+        materialListBuilder.Append("],");
         materialListBuilder.Append("\"pager\":\"1\", \"total\":0, \"records\":0}");
 
         JsonData.Append(cols.ToString());

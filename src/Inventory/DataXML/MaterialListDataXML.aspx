@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="MaterialListDataXML.aspx.cs" Inherits="Inventory_DataXML_MaterialListDataXML" %>
