@@ -24,6 +24,7 @@ mysql inventory < db/schema.sql
 dotnet build "$SRC/Inventory.csproj" -nologo -v q
 
 pkill -f fastcgi-mono-server4 || true
+while pgrep -f fastcgi-mono-server4 >/dev/null; do sleep 1; done
 setsid nohup fastcgi-mono-server4 /applications=/:"$SRC" /socket=tcp:127.0.0.1:9000 > /var/log/fastcgi-mono-inventory.log 2>&1 < /dev/null &
 
 cat > /etc/nginx/conf.d/inventory.conf <<NGINX

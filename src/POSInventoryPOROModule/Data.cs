@@ -37,6 +37,6 @@ namespace POSInventoryPOROModule
     public class DisplayAmountInEachUnitRatio_Data
     {
         public decimal TotalUnitSmallAmount { get; set; }
-        public List<DisplayInLargeUnit_Data> DisplayInLargeUnit { get; set; } = new List<DisplayInLargeUnit_Data>();
+        public List<DisplayInLargeUnit_Data> DisplayInLargeUnit { get; set; }
     }
 }
