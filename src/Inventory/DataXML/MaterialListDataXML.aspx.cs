@@ -226,7 +226,7 @@ public partial class Inventory_DataXML_MaterialListDataXML : System.Web.UI.Page
                 }
 
                 JsonData.Append("{\"displayAmount\":\"" + dptData.DisplayInLargeUnit[i].DisplayAmount.ToString(formatClass.MaterialQtyFormat, culture) + "\",");
-                JsonData.Append("\"isDefault\":\"" + dptData.DisplayInLargeUnit[i].IsDefault + "\",");
+                JsonData.Append("\"isDefault\":\"" + (dptData.DisplayInLargeUnit[i].IsDefault ? "1" : "0") + "\",");
                 JsonData.Append("\"unitLargeId\":\"" + dptData.DisplayInLargeUnit[i].UnitLargeID + "\",");
                 JsonData.Append("\"unitLargeName\":\"" + HttpUtility.JavaScriptStringEncode(dptData.DisplayInLargeUnit[i].UnitLargeName) + "\",");
                 JsonData.Append("\"unitSmallRatio\":\"" + dptData.DisplayInLargeUnit[i].UnitSmallRatioForLargeUnit + "\"}");
@@ -244,7 +244,7 @@ public partial class Inventory_DataXML_MaterialListDataXML : System.Web.UI.Page
         JsonData.Append("}");
         Response.Clear();
         Response.ContentType = "application/json";
-        Response.Write(JsonData.ToString().Replace("True", "1").Replace("False", "0"));
+        Response.Write(JsonData.ToString());
         
     }
 
