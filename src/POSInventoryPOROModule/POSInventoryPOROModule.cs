@@ -89,7 +89,7 @@ namespace POSInventoryPOROModule
 
         // flag: handed in by the caller, not used here
         public static bool StockCount_DisplayMaterialAmountInEachUnit(CDBUtil dbUtil, MySqlConnection conn, string flag, int materialId,
-            decimal totalUnitSmallAmount, out DisplayAmountInEachUnitRatio_Data dptData, out string resultText)
+            decimal totalUnitSmallAmount, out DisplayAmountInEachUnitRatio_Data displayData, out string resultText)
         {
             MySqlCommand cmd = new MySqlCommand("SELECT u.UnitLargeID, u.UnitLargeName, r.UnitSmallRatio, r.IsDefault FROM materialunitratio r " +
                 "INNER JOIN unitlarge u ON u.UnitLargeID = r.UnitLargeID WHERE r.MaterialID = @materialId ORDER BY r.UnitSmallRatio DESC", conn);
@@ -103,7 +103,7 @@ namespace POSInventoryPOROModule
                 IsDefault = reader.GetBoolean(3),
                 DisplayAmount = totalUnitSmallAmount / reader.GetDecimal(2)
             }, out displayInLargeUnit, out resultText);
-            dptData = new DisplayAmountInEachUnitRatio_Data { TotalUnitSmallAmount = totalUnitSmallAmount, DisplayInLargeUnit = displayInLargeUnit };
+            displayData = new DisplayAmountInEachUnitRatio_Data { TotalUnitSmallAmount = totalUnitSmallAmount, DisplayInLargeUnit = displayInLargeUnit };
             return result;
         }
     }

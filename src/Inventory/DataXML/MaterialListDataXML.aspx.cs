@@ -198,46 +198,46 @@ public partial class Inventory_DataXML_MaterialListDataXML : System.Web.UI.Page
 
         }
 
-        POSInventoryPOROModule.DisplayAmountInEachUnitRatio_Data dptData = new POSInventoryPOROModule.DisplayAmountInEachUnitRatio_Data();
+        POSInventoryPOROModule.DisplayAmountInEachUnitRatio_Data displayData = new POSInventoryPOROModule.DisplayAmountInEachUnitRatio_Data();
 
         POSInventoryPOROModule.POSInventoryPOROModule.StockCount_DisplayMaterialAmountInEachUnit(
-                dbUtil, conn, "1", materialId, TotalSmallUnit, out dptData, out resultText);
+                dbUtil, conn, "1", materialId, TotalSmallUnit, out displayData, out resultText);
 
         StringBuilder JsonData = new StringBuilder("{");
 
-        if (dptData.DisplayInLargeUnit.Count > 0)
+        if (displayData.DisplayInLargeUnit.Count > 0)
         {
             decimal ratio = 1;
             decimal defAmount = 0;
 
             JsonData.Append("\"displayInLargeUnit\":[");
-            for (int i = 0; i < dptData.DisplayInLargeUnit.Count; i++)
+            for (int i = 0; i < displayData.DisplayInLargeUnit.Count; i++)
             {
-                if (dptData.DisplayInLargeUnit.Count > 1)
+                if (displayData.DisplayInLargeUnit.Count > 1)
                 {
-                    if (dptData.DisplayInLargeUnit[i].IsDefault == true)
+                    if (displayData.DisplayInLargeUnit[i].IsDefault == true)
                     {
-                        ratio = dptData.DisplayInLargeUnit[i].UnitSmallRatioForLargeUnit;
+                        ratio = displayData.DisplayInLargeUnit[i].UnitSmallRatioForLargeUnit;
                     }
                 }
                 else
                 {
-                    ratio = dptData.DisplayInLargeUnit[i].UnitSmallRatioForLargeUnit;
+                    ratio = displayData.DisplayInLargeUnit[i].UnitSmallRatioForLargeUnit;
                 }
 
-                JsonData.Append("{\"displayAmount\":\"" + dptData.DisplayInLargeUnit[i].DisplayAmount.ToString(formatClass.MaterialQtyFormat, culture) + "\",");
-                JsonData.Append("\"isDefault\":\"" + (dptData.DisplayInLargeUnit[i].IsDefault ? "1" : "0") + "\",");
-                JsonData.Append("\"unitLargeId\":\"" + dptData.DisplayInLargeUnit[i].UnitLargeID + "\",");
-                JsonData.Append("\"unitLargeName\":\"" + HttpUtility.JavaScriptStringEncode(dptData.DisplayInLargeUnit[i].UnitLargeName) + "\",");
-                JsonData.Append("\"unitSmallRatio\":\"" + dptData.DisplayInLargeUnit[i].UnitSmallRatioForLargeUnit + "\"}");
+                JsonData.Append("{\"displayAmount\":\"" + displayData.DisplayInLargeUnit[i].DisplayAmount.ToString(formatClass.MaterialQtyFormat, culture) + "\",");
+                JsonData.Append("\"isDefault\":\"" + (displayData.DisplayInLargeUnit[i].IsDefault ? "1" : "0") + "\",");
+                JsonData.Append("\"unitLargeId\":\"" + displayData.DisplayInLargeUnit[i].UnitLargeID + "\",");
+                JsonData.Append("\"unitLargeName\":\"" + HttpUtility.JavaScriptStringEncode(displayData.DisplayInLargeUnit[i].UnitLargeName) + "\",");
+                JsonData.Append("\"unitSmallRatio\":\"" + displayData.DisplayInLargeUnit[i].UnitSmallRatioForLargeUnit + "\"}");
 
-                if (i < dptData.DisplayInLargeUnit.Count - 1)
+                if (i < displayData.DisplayInLargeUnit.Count - 1)
                 {
                     JsonData.Append(",");
                 }
             }
-            defAmount = dptData.TotalUnitSmallAmount / ratio;
-            JsonData.Append("],\"totalUnitSmallAmount\":\"" + dptData.TotalUnitSmallAmount.ToString(formatClass.MaterialQtyFormat, culture) + "\",");
+            defAmount = displayData.TotalUnitSmallAmount / ratio;
+            JsonData.Append("],\"totalUnitSmallAmount\":\"" + displayData.TotalUnitSmallAmount.ToString(formatClass.MaterialQtyFormat, culture) + "\",");
             JsonData.Append("\"defaultAmount\":\"" + defAmount.ToString(formatClass.MaterialQtyFormat,culture) + "\"");
         }
 
