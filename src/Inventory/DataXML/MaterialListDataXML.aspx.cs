@@ -185,8 +185,8 @@ public partial class Inventory_DataXML_MaterialListDataXML : System.Web.UI.Page
                     {
                         string[] uTemp = arrUnitCal[i].Split(':');
 
-                        calUnitL = Convert.ToDecimal(uTemp[0]); ;// material Large UnitID
-                        calUnitR = Convert.ToDecimal(uTemp[1]); ;// material Large UnitID
+                        calUnitL = Convert.ToDecimal(uTemp[0]);// material Large UnitID
+                        calUnitR = Convert.ToDecimal(uTemp[1]);// material Large UnitID
 
                         TotalSmallUnit += calUnitL * calUnitR; //Total Small Unit
                     }
